@@ -1,0 +1,9 @@
+namespace ElraRex.Utils
+{
+    public class EvalUtils
+    {
+        public EvalUtils()
+        {
+        }
+    }
+}

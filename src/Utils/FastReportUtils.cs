@@ -1,0 +1,8 @@
+using System.Drawing.Printing;
+
+namespace ElraRex.Utils
+{
+    public class FastReportUtils
+    {
+    }
+}
