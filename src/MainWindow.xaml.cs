@@ -9,7 +9,6 @@ using ElraRex.Dao;
 using ElraRex.Service;
 using HandyControl.Data;
 using ElraRex.Window;
-using HandyControl.Tools;
 using Microsoft.Extensions.DependencyInjection;
 using System.Web;
 using System.Threading.Tasks;
@@ -127,6 +126,7 @@ namespace ElraRex
         private void PaggLoad()
         {
             mainVM.condition = new Condition();
+            mainVM.parkRecord = new ParkRecord();
 
             mainVM.richTextBox = this.rtb;
             mainVM.pictureBox = this.pictureBox;

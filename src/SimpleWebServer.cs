@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using ElraRex;
 using ElraRex.Model;
 using ElraRex.Utils;
 using ElraRex.WebServer.Controller;

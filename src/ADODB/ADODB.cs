@@ -7,6 +7,26 @@ using ADOX;
 namespace ADODB
 {
     [ComImport]
+    [Guid("00000534-0000-0010-8000-00AA006D2EA4")]
+    [TypeIdentifier]
+    public interface _ADO
+    {
+    }
+
+    [ComImport]
+    [Guid("00001550-0000-0010-8000-00AA006D2EA4")]
+    [CoClass(typeof(ConnectionClass))]
+    public interface Connection : _Connection
+    {
+    }
+
+    [ComImport]
+    [Guid("00000514-0000-0010-8000-00AA006D2EA4")]
+    public class ConnectionClass
+    {
+    }
+
+    [ComImport]
     [Guid("00001515-0000-0010-8000-00AA006D2EA4")]
     [DefaultMember("ConnectionString")]
     [TypeIdentifier]
@@ -98,6 +118,88 @@ namespace ADODB
 
 namespace ADOX
 {
+    [ComImport]
+    [Guid("00000512-0000-0010-8000-00AA006D2EA4")]
+    [TypeIdentifier]
+    public interface _Collection
+    {
+    }
+
+    [ComImport]
+    [Guid("00000603-0000-0010-8000-00AA006D2EA4")]
+    [CoClass(typeof(CatalogClass))]
+    public interface Catalog
+    {
+        [DispId(0)]
+        Tables Tables
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(0)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(1)]
+        object ActiveConnection
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(1)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(1)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
+
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(6)]
+        [return: MarshalAs(UnmanagedType.Struct)]
+        object Create([In] [MarshalAs(UnmanagedType.BStr)] string ConnectString);
+    }
+
+    [ComImport]
+    [Guid("00000602-0000-0010-8000-00AA006D2EA4")]
+    public class CatalogClass
+    {
+    }
+
+    [ComImport]
+    [Guid("00000610-0000-0010-8000-00AA006D2EA4")]
+    [CoClass(typeof(TableClass))]
+    public interface Table
+    {
+        [DispId(0)]
+        Columns Columns
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(0)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+
+        [DispId(1)]
+        string Name
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(1)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(1)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+    }
+
+    [ComImport]
+    [Guid("00000609-0000-0010-8000-00AA006D2EA4")]
+    public class TableClass
+    {
+    }
+
      [ComImport]
     [Guid("0000061D-0000-0010-8000-00AA006D2EA4")]
     [DefaultMember("Item")]

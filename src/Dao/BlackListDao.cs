@@ -16,7 +16,7 @@ namespace ElraRex.Dao
         {
             // Uses MySqlHelper.EscapeString, which also escapes backslashes, unlike the SQLite
             // version.
-            return value == null ? null : MySqlHelper.EscapeString(value.ToString());
+            return value == null ? null : MySql.Data.MySqlClient.MySqlHelper.EscapeString(value.ToString());
         }
         /// <summary>
         /// 插入黑名单

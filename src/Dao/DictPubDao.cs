@@ -13,7 +13,7 @@ namespace ElraRex.Dao
     {
         private static string EscapeValue(object value)
         {
-            return value == null ? null : MySqlHelper.EscapeString(value.ToString());
+            return value == null ? null : MySql.Data.MySqlClient.MySqlHelper.EscapeString(value.ToString());
         }
 
         /// <summary>

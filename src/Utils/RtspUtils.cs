@@ -1,4 +1,3 @@
-using PinBanAdmin.Utils;
 using System;
 using System.Diagnostics;
 

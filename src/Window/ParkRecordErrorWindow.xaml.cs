@@ -5,7 +5,6 @@ using NewLife;
 using NPOI.Util;
 using ElraRex.Dao;
 using ElraRex.Model;
-using ElraRex.Photo;
 using ElraRex.Service;
 using ElraRex.Utils;
 using ElraRex.ViewModel;

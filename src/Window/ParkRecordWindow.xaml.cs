@@ -6,7 +6,6 @@ using NewLife.Caching;
 using NPOI.Util;
 using ElraRex.Dao;
 using ElraRex.Model;
-using ElraRex.Photo;
 using ElraRex.Service;
 using ElraRex.Utils;
 using ElraRex.ViewModel;
