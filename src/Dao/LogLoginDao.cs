@@ -11,11 +11,14 @@ namespace ElraRex.Dao
     /// </summary>
     public class LogLoginDao : MysqlDao
     {
-        /// <summary>
-        /// The body is empty, so calling this writes nothing.
-        /// </summary>
         public void Insert(LogLogin logLogin)
         {
+            Dictionary<string, object> dict = new Dictionary<string, object>();
+            dict.Add("username", logLogin.username);
+            dict.Add("role_name", logLogin.role_name);
+            dict.Add("device", logLogin.device);
+            dict.Add("time", logLogin.time);
+            helper.InsertData("log_login", dict);
         }
 
         /// <summary>
@@ -26,7 +29,7 @@ namespace ElraRex.Dao
         {
             // Latest login by highest id; a null username becomes username='', which matches no
             // real row.
-            string sql = "select * from log_login where id=(select max(id) from log_login where username='" + (username == null ? null : MySqlHelper.EscapeString(username)) + "')";
+            string sql = "select * from log_login where id=(select max(id) from log_login where username='" + (username == null ? null : MySql.Data.MySqlClient.MySqlHelper.EscapeString(username)) + "')";
             log.Info(sql);
             List<LogLogin> list = helper.Select<LogLogin>(sql);
             if (list != null && list.Count > 0)

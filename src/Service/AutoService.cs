@@ -18,6 +18,7 @@ namespace ElraRex.Service
     {
         private MainVM mainVM = App._host.Services.GetRequiredService<ElraRex.ViewModel.MainVM>();
         private BlackListService blackListService = App._host.Services.GetRequiredService<ElraRex.Service.BlackListService>();
+        private CarNoService carNoService = App._host.Services.GetRequiredService<ElraRex.Service.CarNoService>();
         
         private DictDao dictDao = App._host.Services.GetService<ElraRex.Dao.DictDao>();
         private ParkRecordDao recordDao = App._host.Services.GetService<ElraRex.Dao.ParkRecordDao>();
@@ -40,6 +41,11 @@ namespace ElraRex.Service
         public void Start(IOCR ocr, string car_no, string car_no_color, string img_path)
         {            
             LogService.Info("检测到车辆："+ car_no);
+            //忽略车牌
+            if (carNoService.is_no_carNos(car_no))
+            {
+                return;
+            }
             //识别间隔
             if (recordService.isLastSaveCar(car_no))
             {
@@ -256,6 +262,26 @@ namespace ElraRex.Service
 
         private void setCurrCarToChannelList(IOCR ocr, string car_no, string car_no_color, string img_path, string msg)
         {
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                foreach (var list in new[] { mainVM.parkChannelList1, mainVM.parkChannelList2, mainVM.parkChannelList3, mainVM.parkChannelList4 })
+                {
+                    if (list == null)
+                    {
+                        continue;
+                    }
+                    foreach (ParkChannel channel in list)
+                    {
+                        if (ocr.ip == channel.ocr_ip)
+                        {
+                            channel.car_no = car_no;
+                            channel.car_no_color = car_no_color;
+                            channel.img_path = img_path;
+                            channel.state_curr = msg;
+                        }
+                    }
+                }
+            }));
         }
         
         private void clearCurrCarToChannelList(IOCR ocr)
