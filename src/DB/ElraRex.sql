@@ -120,6 +120,8 @@ CREATE TABLE controller (
     open_infrared INTEGER
 );
 
+INSERT INTO dict (key_str, value_str) VALUES ('isBlack', '1');
+
 INSERT INTO sys_userinfo (username, password, role_id, time) VALUES ('admin', '123456', 1, '2026-01-01 00:00:00');
 
 INSERT INTO park_site (name, state) VALUES ('停车场1', 1);

@@ -24,7 +24,7 @@ namespace ElraRex.Window
 
             sysSet1VM = new SysSet1VM();
             sysSet1VM.auto_start = 0;
-            String exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            String exePath = Environment.ProcessPath;
             string value = (string)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).GetValue("weight-plus");
             if (value == exePath)
             {
@@ -35,7 +35,7 @@ namespace ElraRex.Window
 
         private void SetStartup()
         {
-            String exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            String exePath = Environment.ProcessPath;
             Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).SetValue("weight-plus", exePath);
         }
 
@@ -46,7 +46,7 @@ namespace ElraRex.Window
 
         private void ToggleStartup()
         {
-            String exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            String exePath = Environment.ProcessPath;
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
             string value = (string)key.GetValue("weight-plus");
             if (value == exePath)

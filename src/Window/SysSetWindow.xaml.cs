@@ -37,7 +37,7 @@ namespace ElraRex.Window
             vm.main_title = main_title;
 
             vm.auto_start = 0;
-            System.String exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            System.String exePath = System.Environment.ProcessPath;
             string value = (string)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).GetValue("weight-plus");
             if (value == exePath)
             {
@@ -49,7 +49,7 @@ namespace ElraRex.Window
 
         private void SetStartup()
         {
-            string exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string exePath = System.Environment.ProcessPath;
             Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).SetValue("weight-plus", exePath);
         }
 
@@ -60,7 +60,7 @@ namespace ElraRex.Window
 
         private void ToggleStartup()
         {
-            System.String exePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            System.String exePath = System.Environment.ProcessPath;
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
             string value = (string)key.GetValue("weight-plus");
             if (value == exePath)

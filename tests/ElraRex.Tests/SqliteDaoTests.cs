@@ -233,6 +233,10 @@ namespace ElraRex.Tests
 
             dao.Delete(entry.id);
             Assert.Empty(dao.Select("苏H00001"));
+
+            // BlackListService refuses a listed plate only when the setting isBlack reads "1".
+            var dictDao = (DictDao)RuntimeHelpers.GetUninitializedObject(typeof(DictDao));
+            Assert.Equal("1", dictDao.get("isBlack"));
         }
 
         // J14: the licence stays closed without a valid code.
