@@ -115,6 +115,7 @@ namespace ElraRex.Dao
             catch (Exception ex)
             {
                 log.Error("新增称重记录异常：" + ex.Message);
+                return false;
             }
 
             return true;
@@ -170,6 +171,7 @@ namespace ElraRex.Dao
             {
                 log.Info("异常信息：" + ex.Message);
                 log.Error("异常信息：" + ex.Message);
+                return false;
             }
             return true;
         }

@@ -175,6 +175,7 @@ namespace ElraRex.Dao
             catch (Exception e)
             {
                 log.Error("新增记录异常：" + e.Message);
+                return false;
             }
             return true;
         }
@@ -225,8 +226,8 @@ namespace ElraRex.Dao
             {
                 log.Info("异常信息：" + e.Message);
                 log.Error("异常信息：" + e.Message);
+                return false;
             }
-            // As with Insert, an exception still returns true.
             return true;
         }
 

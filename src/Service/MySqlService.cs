@@ -108,7 +108,7 @@ namespace ElraRex.Service
 
             if (!File.Exists(sqlFile))
             {
-                log.Info(string.Format("sql  file  not  exists!", sqlFile));
+                log.Info(string.Format("sql  file {0} not  exists!", sqlFile));
                 return -1;
             }
             using (StreamReader sr = new StreamReader(sqlFile))

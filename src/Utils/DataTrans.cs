@@ -43,7 +43,7 @@ internal class DataTrans
             if (item.Table.Columns.IndexOf(pro.Name) != -1 && item[pro.Name] != null &&
                 item[pro.Name] != DBNull.Value)
             {
-                pro.SetValue(obj, Convert.ChangeType(item[pro.Name], pro.PropertyType), null);
+                pro.SetValue(obj, Convert.ChangeType(item[pro.Name], Nullable.GetUnderlyingType(pro.PropertyType) ?? pro.PropertyType), null);
             }
         }
 

@@ -10,8 +10,9 @@ using System.Text;
 namespace ElraRex.Utils
 {
     /// <summary>
-    /// Every query method opens its own pooled connection and closes it before returning, so no
-    /// connection is kept between calls.
+    /// Every query method opens its own pooled connection and closes it before returning; only the
+    /// reader from ExecuteReader and the transaction from BeginTrain keep theirs until the reader is
+    /// closed or DBCommit ends the transaction.
     /// </summary>
     public class MySqlHelper: DBHelper
     {
@@ -70,18 +71,17 @@ namespace ElraRex.Utils
         /// </summary>
         public void BeginTrain()
         {
-            using (var dbConnection = new MySqlConnection(connectStr))
+            var dbConnection = new MySqlConnection(connectStr);
+            try
             {
-                try
-                {
-                    dbConnection.Open();
-                    DBtrans = dbConnection.BeginTransaction();
-                }
-                catch (Exception ex)
-                {
-                    log.Info("MySqlHelper.BeginTrain异常：" + ex.Message);
-                    log.Error("MySqlHelper.BeginTrain异常：" + ex.Message);
-                }
+                dbConnection.Open();
+                DBtrans = dbConnection.BeginTransaction();
+            }
+            catch (Exception ex)
+            {
+                dbConnection.Dispose();
+                log.Info("MySqlHelper.BeginTrain异常：" + ex.Message);
+                log.Error("MySqlHelper.BeginTrain异常：" + ex.Message);
             }
         }
         /// <summary>
@@ -89,14 +89,20 @@ namespace ElraRex.Utils
         /// </summary>
         public void DBCommit()
         {
+            DbConnection dbConnection = DBtrans.Connection;
             try
             {
-                // If the commit fails, the transaction is rolled back and the exception is not
-                // passed on, so callers get no sign that nothing was saved.
+                // If the commit fails, the transaction is rolled back and the exception is passed
+                // on to the caller.
                 DBtrans.Commit();
             }
             catch (Exception) {
                 DBtrans.Rollback();
+                throw;
+            }
+            finally
+            {
+                dbConnection?.Dispose();
             }
         }
 
@@ -119,7 +125,7 @@ namespace ElraRex.Utils
                 // method then returns false.
                 if (table == null) { throw new ArgumentNullException("table=null"); }
                 EnsureConnection();
-                dr = ExecuteReader("SELECT count(*) as c FROM MySql_master WHERE type='table' AND name=@tableName ", new MySqlParameter[] { new MySqlParameter("tableName", table) });
+                dr = ExecuteReader("SELECT count(*) as c FROM information_schema.tables WHERE table_schema=DATABASE() AND table_name=@tableName ", new MySqlParameter[] { new MySqlParameter("tableName", table) });
                 if (dr == null)
                 {
                     return false;
@@ -180,31 +186,31 @@ namespace ElraRex.Utils
             if (sql == null) { throw new ArgumentNullException("sql=null"); }
 
 
-            using (var dbConnection = new MySqlConnection(connectStr))
+            // The connection stays open for the returned reader and closes when the reader is closed.
+            var dbConnection = new MySqlConnection(connectStr);
+            try
             {
-                try
+                dbConnection.Open();
+                using (var dbCommand = new MySqlCommand(sql, dbConnection))
                 {
-                    dbConnection.Open();
-                    using (var dbCommand = new MySqlCommand(sql, dbConnection))
+                    if (paramArr != null)
                     {
-                        if (paramArr != null)
-                        {
-                            dbCommand.Parameters.AddRange(paramArr);
+                        dbCommand.Parameters.AddRange(paramArr);
 
-                        }
-                        MySqlDataReader o = dbCommand.ExecuteReader();
-                        // The parameters are removed from the command so that the same
-                        // MySqlParameter objects can be added to another command later; one
-                        // parameter cannot belong to two collections.
-                        dbCommand.Parameters.Clear();
-                        return o;
                     }
+                    MySqlDataReader o = dbCommand.ExecuteReader(CommandBehavior.CloseConnection);
+                    // The parameters are removed from the command so that the same
+                    // MySqlParameter objects can be added to another command later; one
+                    // parameter cannot belong to two collections.
+                    dbCommand.Parameters.Clear();
+                    return o;
                 }
-                catch (Exception ex)
-                {
-                    log.Error("执行sql(" + sql + ")异常：" + ex.Message);
-                    return null;
-                }
+            }
+            catch (Exception ex)
+            {
+                dbConnection.Dispose();
+                log.Error("执行sql(" + sql + ")异常：" + ex.Message);
+                return null;
             }
         }
         /// <summary>
@@ -556,9 +562,8 @@ namespace ElraRex.Utils
                 {
                     log.Info("MysqlHelper.SaveFile 执行sql(" + sql + ")，异常："+ ex.Message);
                     log.Error("MysqlHelper.SaveFile 执行sql(" + sql + ")，异常：" + ex.Message);
-                    // Errors are logged and swallowed. A caller cannot tell from the return
-                    // whether the file was stored.
-                    return;
+                    // Errors are logged and passed on, so a caller knows the file was not stored.
+                    throw;
                 }
                 finally
                 {

@@ -128,6 +128,8 @@ namespace ElraRex.Utils
             }
             catch (Exception)
             {
+                // As in MySqlHelper, the caller learns that the file was not stored.
+                throw;
             }
         }
 

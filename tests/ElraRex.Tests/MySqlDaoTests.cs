@@ -71,6 +71,18 @@ namespace ElraRex.Tests
             Assert.Equal(plate + "2", dao.Page(new Condition { car_no = plate, remarks = "异常" }, FirstPage()).Single().car_no);
         }
 
+        // The helper's reader, transaction and file paths, which the DAOs do not reach.
+        [Fact]
+        public void Helper_reads_commits_and_reports_a_failed_file_save_on_mysql()
+        {
+            var helper = (MySqlHelper)MysqlDao.helper;
+            Assert.True(helper.TableExists("park_record"));
+            Assert.False(helper.TableExists("no_such_table"));
+            helper.BeginTrain();
+            helper.DBCommit();
+            Assert.ThrowsAny<Exception>(() => helper.SaveFile("insert into no_such_table(f) values(@file)", new byte[] { 1 }));
+        }
+
         [Fact]
         public void Api_queries_on_mysql()
         {

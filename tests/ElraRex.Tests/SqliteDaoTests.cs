@@ -32,6 +32,18 @@ namespace ElraRex.Tests
             return new Page { pageSize = size, pageNo = 1 };
         }
 
+        private class NullableRow
+        {
+            public int? n { get; set; }
+        }
+
+        // Every DAO maps its rows through DataTrans; a nullable property takes the column's value.
+        [Fact]
+        public void Rows_map_onto_nullable_properties()
+        {
+            Assert.Equal(5, LocalDao.helper.Select<NullableRow>("select 5 as n").Single().n);
+        }
+
         // J1, J8
         [Fact]
         public void Login_finds_the_seeded_user_and_a_changed_password()
