@@ -20,7 +20,7 @@ namespace ElraRex.Service
                 {
                     continue;
                 }
-                if (carNo.Contains(str))
+                if (carNo.Contains(str.Trim()))
                 {
                     log.Info("无需识别车牌规则: " + no_carNos + "，检测到无需识别车牌: " + carNo);
                     return true;

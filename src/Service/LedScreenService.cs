@@ -54,7 +54,7 @@ namespace ElraRex.Service
                     //3分钟后还没有更新，就发送欢迎语
                     if (DateTime.Now.Subtract(send_time).TotalSeconds >= 3 * 60)
                     {
-                        if (!content.Equals(content_welcome))
+                        if (content != content_welcome)
                         {
                             SendWelcome();
                         }
@@ -75,6 +75,8 @@ namespace ElraRex.Service
             {
                 return;
             }
+            content = text;
+            send_time = DateTime.Now;
             TEXT_CONTEXT[] tEXT_CONTEXTs = parseText(text);
             List<IOCR> list = mainVM.ocrList;
             if (ocr != null)

@@ -44,7 +44,16 @@ namespace ElraRex.Service
                 LogService.Error($"车牌：{carNo}，预约请求异常，请检查能否正常访问外网！");
                 return false;
             }
-            JObject jsonMessages = JObject.Parse(result);
+            JObject jsonMessages;
+            try
+            {
+                jsonMessages = JObject.Parse(result);
+            }
+            catch (Exception e)
+            {
+                log.Error("返回预约信息解析成json异常：" + e.Message);
+                return false;
+            }
             int code_int = jsonMessages.GetValue("code").ToInt(0);
             if (code_int != 0)
             {

@@ -30,9 +30,8 @@ namespace ElraRex.Service
                 ElraRex.Utils.log.Info("modbus继电器连接异常");
                 return;
             }
-            Connect();
-
             _log = new TextControlLog();
+            Connect();
         }
         private object _lockObject = new object();
         public void Connect()

@@ -13,11 +13,10 @@ namespace ElraRex.Utils
         public static string Encrypt(string _strQ)
         {
             var bytes = Encoding.UTF8.GetBytes(_strQ);
-            var memoryStream = new MemoryStream();
-            var dESCryptoServiceProvider = new DESCryptoServiceProvider();
-            var cryptoStream = new CryptoStream(memoryStream,
-                dESCryptoServiceProvider.CreateEncryptor(Encoding.UTF8.GetBytes(strKey), Encoding.UTF8.GetBytes(strIV)),
-                CryptoStreamMode.Write);
+            using var memoryStream = new MemoryStream();
+            using var dESCryptoServiceProvider = new DESCryptoServiceProvider();
+            using var transform = dESCryptoServiceProvider.CreateEncryptor(Encoding.UTF8.GetBytes(strKey), Encoding.UTF8.GetBytes(strIV));
+            using var cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write);
             cryptoStream.Write(bytes, 0, bytes.Length);
             cryptoStream.FlushFinalBlock();
             return Convert.ToBase64String(memoryStream.ToArray());
@@ -26,11 +25,10 @@ namespace ElraRex.Utils
         public static string Decrypt(string _strQ)
         {
             var bytes = Convert.FromBase64String(_strQ);
-            var memoryStream = new MemoryStream();
-            var dESCryptoServiceProvider = new DESCryptoServiceProvider();
-            var cryptoStream = new CryptoStream(memoryStream,
-                dESCryptoServiceProvider.CreateDecryptor(Encoding.UTF8.GetBytes(strKey), Encoding.UTF8.GetBytes(strIV)),
-                CryptoStreamMode.Write);
+            using var memoryStream = new MemoryStream();
+            using var dESCryptoServiceProvider = new DESCryptoServiceProvider();
+            using var transform = dESCryptoServiceProvider.CreateDecryptor(Encoding.UTF8.GetBytes(strKey), Encoding.UTF8.GetBytes(strIV));
+            using var cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write);
             cryptoStream.Write(bytes, 0, bytes.Length);
             cryptoStream.FlushFinalBlock();
             return Encoding.UTF8.GetString(memoryStream.ToArray());

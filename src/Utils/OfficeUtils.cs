@@ -197,7 +197,7 @@ namespace ElraRex.Utils
                     ICell cell = headerRow.GetCell(j);
                     if (cell != null)
                     {
-                        string cellValue = cell.StringCellValue;  //获取对应列的值
+                        string cellValue = cell.ToString();  //获取对应列的值
                         if(cellValue != null && propertyInfo != null)
                         {
                             foreach (var item in propertyInfo)
@@ -287,7 +287,10 @@ namespace ElraRex.Utils
             string fileExt = Path.GetExtension(file).ToLower();
             if (fileExt == ".xlsx")
             {
-                workbook = new XSSFWorkbook(file, false);
+                using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
+                {
+                    workbook = new XSSFWorkbook(fs);
+                }
             }
             else if (fileExt == ".xls")
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Windows;
@@ -44,7 +45,7 @@ namespace ElraRex.Utils
             return AppDomain.CurrentDomain.BaseDirectory.Replace(debugDir, "").Replace(releaseDir, "").Replace(x86DebugDir, "").Replace(x86ReleaseDir, "").Replace(x86DebugDir2, "").Replace(x86ReleaseDir2, "");
         }
 
-        public static T DeepCopyByReflect<T>(T obj)
+        public static T DeepCopyByReflect<T>(T obj, Dictionary<object, object> copies = null)
         {
             //如果是字符串或值类型则直接返回
             if (obj == null || obj is string || obj.GetType().IsValueType)
@@ -53,13 +54,20 @@ namespace ElraRex.Utils
             }
 
             // The type needs a parameterless constructor. A field whose copy throws keeps its
-            // default value in the copy.
+            // default value in the copy. An object met again is given its first copy, so back
+            // references do not recurse; static fields belong to no copy and are left alone.
+            copies = copies ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (copies.TryGetValue(obj, out object copied))
+            {
+                return (T)copied;
+            }
             object retval = Activator.CreateInstance(obj.GetType());
-            foreach (var field in obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static))
+            copies[obj] = retval;
+            foreach (var field in obj.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
             {
                 try
                 {
-                    field.SetValue(retval, DeepCopyByReflect(field.GetValue(obj)));
+                    field.SetValue(retval, DeepCopyByReflect(field.GetValue(obj), copies));
                 }
                 catch { }
             }
