@@ -68,7 +68,7 @@ namespace ElraRex
             PageLoad();
         }
 
-        private void PageLoad()
+        private async void PageLoad()
         {
             loginVM.auto_login = dictDao.get("auto_login").ToInt();
             loginVM.auto_login_delay_time = dictDao.get("auto_login_delay_time").ToInt();
@@ -85,12 +85,17 @@ namespace ElraRex
                 int i = loginVM.auto_login_delay_time;
                 while (i > 0)
                 {
-                    Thread.Sleep(1000);
+                    await Task.Delay(1000);
 
                     i--;
                 }
 
-                Button_Click(null, null);
+                // The window stays usable during the delay; a login made by hand meanwhile is not
+                // repeated.
+                if (!flag)
+                {
+                    Button_Click(null, null);
+                }
                 
 
             }
@@ -160,7 +165,7 @@ namespace ElraRex
 
 
             var password = tb_Password.Password;
-            if (tb_Password.Password == null)
+            if (string.IsNullOrEmpty(tb_Password.Password))
             {
                 password = this.pwdTmp;
                 this.pwdTmp = "";

@@ -256,8 +256,9 @@ namespace ElraRex
         private void Button_Select_PageSize(object sender, RoutedEventArgs e)
         {
             // SelectionChanged can fire while InitializeComponent applies SelectedIndex, before
-            // PaggLoad has created the page, so there is nothing to resize yet.
-            if (mainVM.page == null) { return; }
+            // PaggLoad has created the page, so there is nothing to resize yet; that first selection
+            // uses up the skip below.
+            if (mainVM.page == null) { isInit = false; return; }
             string item = ((ComboBox)sender).SelectedItem.ToString();
 
             // SelectedItem is a ComboBoxItem, and its ToString gives text like

@@ -69,7 +69,7 @@ namespace ElraRex.Window
             vm.parkCarOwner = new ParkCarOwner();
             // New owners start in the "正常" state, which the state column shows.
             vm.parkCarOwner.state = "正常";
-            // Passing null sender and args is fine because Button_Select reads neither.
+            // A null sender keeps the current page, which is the first one here.
             Button_Select(null, null);
         }
         private void Button_Save(object sender, RoutedEventArgs e)
@@ -97,9 +97,13 @@ namespace ElraRex.Window
         }
         private void Button_Select(object sender, RoutedEventArgs e)
         {
-            // This reads the shared Page, so the query uses the current pageNo and is not reset to
-            // the first page.
+            // This reads the shared Page. A search from the 查询 button starts again at the first
+            // page; the reloads after load, save and delete pass no sender and keep the current page.
             Page page = vm.page;
+            if (sender != null)
+            {
+                page.pageNo = 1;
+            }
             var absPath1 = dao.Page(vm.parkCarOwner, page);
             vm.list = absPath1;
             int total = dao.Total(vm.parkCarOwner, page);

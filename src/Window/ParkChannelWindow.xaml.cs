@@ -74,8 +74,8 @@ namespace ElraRex.Window
         public ParkChannelWindow()
         {
             InitializeComponent();
-            DataContext = vm;
             PageLoad();
+            DataContext = vm;
         }
 
         private void PageLoad()

@@ -119,6 +119,9 @@ namespace ElraRex.Window
         {
             if (vm.page == null)
             {
+                // The combo box's own first selection comes before the page exists, so it uses up
+                // the skip below.
+                isInit = false;
                 return;
             }
             // SelectedItem.ToString() on a ComboBoxItem gives its type name, a colon and the
@@ -180,9 +183,13 @@ namespace ElraRex.Window
                 return;
             }
             // Tag holds a path relative to the program folder; an empty tag gives the folder
-            // itself and is not checked.
+            // itself, which is no file.
             string filepath = AppDomain.CurrentDomain.BaseDirectory + tag;
-            // The image loads from disk here and throws if the file is missing.
+            // A record whose photo is missing shows nothing.
+            if (!System.IO.File.Exists(filepath))
+            {
+                return;
+            }
             BitmapImage bitmap = new BitmapImage(new Uri(filepath));
             Image image = new Image
             {

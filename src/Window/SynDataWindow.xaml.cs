@@ -36,6 +36,7 @@ namespace ElraRex.Window
         {
             synDataVM.username_online = dictDao.get("username_online");
             synDataVM.is_must_pre = dictDao.get("is_must_pre").ToInt();
+            synDataVM.auto_syn = dictDao.get("auto_syn").ToInt();
             passwordBox.Password = dictDao.get("password_online");
         }
 
@@ -58,6 +59,7 @@ namespace ElraRex.Window
             dictDao.put("username_online", synDataVM.username_online?.ToString());
             dictDao.put("password_online", passwordBox.Password);
             dictDao.put("is_must_pre", synDataVM.is_must_pre + "");
+            dictDao.put("auto_syn", synDataVM.auto_syn + "");
             HandyControl.Controls.MessageBox.Success("保存成功");
         }
 

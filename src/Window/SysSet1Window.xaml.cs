@@ -25,7 +25,8 @@ namespace ElraRex.Window
             sysSet1VM = new SysSet1VM();
             sysSet1VM.auto_start = 0;
             String exePath = Environment.ProcessPath;
-            string value = (string)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).GetValue("weight-plus");
+            using RegistryKey runKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+            string value = (string)runKey.GetValue("weight-plus");
             if (value == exePath)
             {
                 sysSet1VM.auto_start = 1;
@@ -47,7 +48,7 @@ namespace ElraRex.Window
         private void ToggleStartup()
         {
             String exePath = Environment.ProcessPath;
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+            using RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
             string value = (string)key.GetValue("weight-plus");
             if (value == exePath)
             {

@@ -38,7 +38,8 @@ namespace ElraRex.Window
 
             vm.auto_start = 0;
             System.String exePath = System.Environment.ProcessPath;
-            string value = (string)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).GetValue("weight-plus");
+            using RegistryKey runKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+            string value = (string)runKey.GetValue("weight-plus");
             if (value == exePath)
             {
                 vm.auto_start = 1;
@@ -61,7 +62,7 @@ namespace ElraRex.Window
         private void ToggleStartup()
         {
             System.String exePath = System.Environment.ProcessPath;
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+            using RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
             string value = (string)key.GetValue("weight-plus");
             if (value == exePath)
             {

@@ -22,7 +22,7 @@ namespace HandyControl.Controls
     }
 
     /// <summary>
-    /// WPF's PasswordBox inside; Password is null while nothing has been typed.
+    /// WPF's PasswordBox inside; Password is empty while nothing has been typed.
     /// </summary>
     public class PasswordBox : System.Windows.Controls.ContentControl
     {
@@ -35,7 +35,7 @@ namespace HandyControl.Controls
 
         public string Password
         {
-            get { return box.Password == "" ? null : box.Password; }
+            get { return box.Password; }
             set { box.Password = value ?? ""; }
         }
     }
