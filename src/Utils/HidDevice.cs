@@ -55,7 +55,7 @@ namespace ElraRex.Utils
         public short InputReportByteLength;
         public short OutputReportByteLength;
         public short FeatureReportByteLength;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 17)]
         public short[] Reserved;
         public short NumberLinkCollectionNodes;
         public short NumberInputButtonCaps;

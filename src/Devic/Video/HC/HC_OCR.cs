@@ -15,6 +15,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
@@ -67,6 +68,7 @@ namespace ElraRex.Devic.Video.HC
         private REALDATACALLBACK RealData = null;
         private LOGINRESULTCALLBACK LoginCallBack = null;
         private CHCNetSDK.MSGCallBack_V31 m_falarmData_V31 = null;   // 回调函数对应的结构体实例
+        private VOICEDATACALLBACKV30 VoiceCallback = null;
 
         // 配置结构实例
         public NET_DVR_PTZPOS m_struPtzCfg;
@@ -302,8 +304,7 @@ namespace ElraRex.Devic.Video.HC
 
                 // The camera clock is set to this PC's local time in manual mode, with the zone
                 // fixed to CST-8:00:00.
-                string xmlStr = $@"
-                <?xml version=""1.0"" encoding=""UTF-8""?>
+                string xmlStr = $@"<?xml version=""1.0"" encoding=""UTF-8""?>
                 <Time><timeMode>manual</timeMode><localTime>{timeStr}</localTime><timeZone>CST-8:00:00</timeZone></Time>";
                 
                 // Method and path travel together in one request string.
@@ -326,6 +327,7 @@ namespace ElraRex.Devic.Video.HC
 
 
                 // 分配并复制数据到NET_DVR_XML_CONFIG_INPUT的lpInBuffer
+                Marshal.FreeHGlobal(ptrXml);
                 inputParam.lpInBuffer = Marshal.AllocHGlobal((int)inputParam.dwInBufferSize);
                 // Exactly dwInBufferSize bytes are copied with no trailing NUL. The length field
                 // carries the size.
@@ -670,7 +672,7 @@ namespace ElraRex.Devic.Video.HC
             {
                 uint dwVoiceChan = 1;//语音通道
                 bool bNeedCBNoEncData = true;//需要进行音频回调
-                VOICEDATACALLBACKV30 VoiceCallback = new VOICEDATACALLBACKV30(VoiceDataCallBack);//音频数据回调函数
+                VoiceCallback = new VOICEDATACALLBACKV30(VoiceDataCallBack);//音频数据回调函数
                 lVoiceComHandle = CHCNetSDK.NET_DVR_StartVoiceCom_V30(m_lUserID, (UInt32)dwVoiceChan, bNeedCBNoEncData, VoiceCallback, IntPtr.Zero);//start voice talk
                 if (lVoiceComHandle < 0)
                 {
@@ -832,7 +834,11 @@ namespace ElraRex.Devic.Video.HC
         {
             //通过lCommand来判断接收到的报警信息类型，不同的报警信息类型对应不同的结构体
 
-            AlarmMessageHandle(lCommand, ref pAlarmer, pAlarmInfo, dwBufLen, pUser);
+            // The SDK keeps one message callback for the whole process, so the alarm goes to the
+            // armed camera whose ip sent it.
+            string strIP = System.Text.Encoding.UTF8.GetString(pAlarmer.sDeviceIP).TrimEnd('\0');
+            HC_OCR camera = mainVM.ocrList?.OfType<HC_OCR>().FirstOrDefault(o => o.ip == strIP) ?? this;
+            camera.AlarmMessageHandle(lCommand, ref pAlarmer, pAlarmInfo, dwBufLen, pUser);
 
             // Always reports the message as handled, whatever AlarmMessageHandle did.
             return true;
@@ -896,6 +902,9 @@ namespace ElraRex.Devic.Video.HC
 
             //保存图片
             string imgPath = fileService.getSaveImgPath(ip);
+            // The first saved picture goes to imgPath, the record's photo; later ones are kept
+            // beside it.
+            int saved = 0;
             try
             {
                 // dwPicNum bounds the loop, and pictures with zero length are skipped.
@@ -903,12 +912,13 @@ namespace ElraRex.Devic.Video.HC
                 {
                     if (struITSPlateResultInfo.struPicInfo[i].dwDataLen != 0)
                     {
-                        FileStream fs = new FileStream(imgPath, FileMode.Create);
+                        FileStream fs = new FileStream(saved == 0 ? imgPath : imgPath.Replace(".jpg", "_" + saved + ".jpg"), FileMode.Create);
                         int iLen = (int)struITSPlateResultInfo.struPicInfo[i].dwDataLen;
                         byte[] by = new byte[iLen];
                         Marshal.Copy(struITSPlateResultInfo.struPicInfo[i].pBuffer, by, 0, iLen);
                         fs.Write(by, 0, iLen);
                         fs.Close();
+                        saved++;
                         iFileNumber++;
                     }
                 }
@@ -952,9 +962,11 @@ namespace ElraRex.Devic.Video.HC
             // Needs a live session; with m_lUserID at -1 the call fails and the error is logged.
             if (!NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize))
             {
+                Marshal.FreeHGlobal(ptrCfgInfo);
                 log.Info("NET_DVR_REMOTECONTROL_GATEWAY failed, error code: " + NET_DVR_GetLastError());
                 return;
             }
+            Marshal.FreeHGlobal(ptrCfgInfo);
             log.Info("NET_DVR_REMOTECONTROL_GATEWAY successfully");
         }
         
@@ -977,9 +989,11 @@ namespace ElraRex.Devic.Video.HC
             Marshal.StructureToPtr(struAudioAlarmOutCfg, ptrCfgInfo, true);
             if (!NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize))
             {
+                Marshal.FreeHGlobal(ptrCfgInfo);
                 log.Info("NET_DVR_REMOTECONTROL_GATEWAY failed, error code: " + NET_DVR_GetLastError());
                 return;
             }
+            Marshal.FreeHGlobal(ptrCfgInfo);
             log.Info("NET_DVR_REMOTECONTROL_GATEWAY successfully");
         }
 
