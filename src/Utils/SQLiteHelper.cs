@@ -122,15 +122,9 @@ namespace ElraRex.Utils
 
         public void SaveFile(string sql, byte[] data)
         {
-            try
-            {
-                Execute(sql, new Dictionary<string, object> { { "file", data } }, command => command.ExecuteNonQuery());
-            }
-            catch (Exception)
-            {
-                // As in MySqlHelper, the caller learns that the file was not stored.
-                throw;
-            }
+            // Execute logs a failure and passes it on, as in MySqlHelper, so the caller learns that the
+            // file was not stored.
+            Execute(sql, new Dictionary<string, object> { { "file", data } }, command => command.ExecuteNonQuery());
         }
 
         private DataSet Query(string sql)

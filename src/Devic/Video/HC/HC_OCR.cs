@@ -960,13 +960,13 @@ namespace ElraRex.Devic.Video.HC
             IntPtr ptrCfgInfo = Marshal.AllocHGlobal(dwSize);
             Marshal.StructureToPtr(struAudioAlarmOutCfg, ptrCfgInfo, true);
             // Needs a live session; with m_lUserID at -1 the call fails and the error is logged.
-            if (!NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize))
+            bool sent = NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize);
+            Marshal.FreeHGlobal(ptrCfgInfo);
+            if (!sent)
             {
-                Marshal.FreeHGlobal(ptrCfgInfo);
                 log.Info("NET_DVR_REMOTECONTROL_GATEWAY failed, error code: " + NET_DVR_GetLastError());
                 return;
             }
-            Marshal.FreeHGlobal(ptrCfgInfo);
             log.Info("NET_DVR_REMOTECONTROL_GATEWAY successfully");
         }
         
@@ -987,13 +987,13 @@ namespace ElraRex.Devic.Video.HC
             int dwSize = (int)struAudioAlarmOutCfg.dwSize;
             IntPtr ptrCfgInfo = Marshal.AllocHGlobal(dwSize);
             Marshal.StructureToPtr(struAudioAlarmOutCfg, ptrCfgInfo, true);
-            if (!NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize))
+            bool sent = NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize);
+            Marshal.FreeHGlobal(ptrCfgInfo);
+            if (!sent)
             {
-                Marshal.FreeHGlobal(ptrCfgInfo);
                 log.Info("NET_DVR_REMOTECONTROL_GATEWAY failed, error code: " + NET_DVR_GetLastError());
                 return;
             }
-            Marshal.FreeHGlobal(ptrCfgInfo);
             log.Info("NET_DVR_REMOTECONTROL_GATEWAY successfully");
         }
 
