@@ -148,17 +148,17 @@ class SimpleWebServer
                 });
 
                 // 将 JSON 字符串转换为字节数组
-                byte[] bufferok = System.Text.Encoding.UTF8.GetBytes(jsonResponse);
+                byte[] errorBuffer = System.Text.Encoding.UTF8.GetBytes(jsonResponse);
 
                 // 写入 JSON 响应
                 response.ContentType = "application/json";
                 response.ContentEncoding = System.Text.Encoding.UTF8;
-                response.ContentLength64 = bufferok.Length;
+                response.ContentLength64 = errorBuffer.Length;
 
                 // 设置响应状态码
                 response.StatusCode = 500;
 
-                response.OutputStream.Write(bufferok, 0, bufferok.Length);
+                response.OutputStream.Write(errorBuffer, 0, errorBuffer.Length);
             }
             else
             {
@@ -169,17 +169,17 @@ class SimpleWebServer
                 });
 
                 // 将 JSON 字符串转换为字节数组
-                byte[] bufferok = System.Text.Encoding.UTF8.GetBytes(errorResponse);
+                byte[] errorBuffer = System.Text.Encoding.UTF8.GetBytes(errorResponse);
 
                 // 写入 JSON 响应
                 response.ContentType = "application/json";
                 response.ContentEncoding = System.Text.Encoding.UTF8;
-                response.ContentLength64 = bufferok.Length;
+                response.ContentLength64 = errorBuffer.Length;
 
                 // 设置响应状态码
                 response.StatusCode = 500;
 
-                response.OutputStream.Write(bufferok, 0, bufferok.Length);
+                response.OutputStream.Write(errorBuffer, 0, errorBuffer.Length);
             }
 
         }

@@ -24,7 +24,7 @@ namespace ElraRex.Dao
         /// Runs "select 1" every 600000 ms (10 minutes) forever on a pool task, with no way to stop
         /// it.
         /// </summary>
-        public void headBeat(DBHelper helper)
+        public void heartBeat(DBHelper helper)
         {
             Task.Factory.StartNew(() =>
             {

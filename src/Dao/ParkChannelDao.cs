@@ -155,17 +155,17 @@ namespace ElraRex.Dao
         /// <summary>
         /// 更新 ParkChannel 信息
         /// </summary>
-        /// <param name="parkSite"></param>
-        public bool Update(Model.ParkChannel parkSite)
+        /// <param name="parkChannel"></param>
+        public bool Update(Model.ParkChannel parkChannel)
         {
             string fields = "";
-            foreach (PropertyInfo field in parkSite.GetType().GetProperties())
+            foreach (PropertyInfo field in parkChannel.GetType().GetProperties())
             {
                 string name = field.Name;
                 string value = "";
-                if (parkSite.GetType().GetProperty(field.Name).GetValue(parkSite, null) != null)
+                if (parkChannel.GetType().GetProperty(field.Name).GetValue(parkChannel, null) != null)
                 {
-                    value = parkSite.GetType().GetProperty(field.Name).GetValue(parkSite, null).ToString().Trim();
+                    value = parkChannel.GetType().GetProperty(field.Name).GetValue(parkChannel, null).ToString().Trim();
 
                     
                     if (name.Contains("car_no") || name == "img_path")
@@ -181,7 +181,7 @@ namespace ElraRex.Dao
 
             try
             {
-                string sql = "update park_channel set " + fields + " where id = " + parkSite.id.ToString();
+                string sql = "update park_channel set " + fields + " where id = " + parkChannel.id.ToString();
                 log.Info("执行SQL: " + sql);
                 int rows = helper.ExecuteNonQuery(sql);
                 log.Info("修改的行数：" + rows.ToString());

@@ -54,7 +54,7 @@ namespace ElraRex.Dao
         /// </summary>
         /// <param name="carNo"></param>
         /// <returns></returns>
-        public ParkRecord SelectLastImcompleteByCarNo(string carNo)
+        public ParkRecord SelectLastIncompleteByCarNo(string carNo)
         {
             // The plate is upper-cased before matching, so carNo must not be null. Only the newest
             // row is checked: if it has left, the result is null even when an older row is still
@@ -79,7 +79,7 @@ namespace ElraRex.Dao
         /// </summary>
         /// <param name="carNo"></param>
         /// <returns></returns>
-        public ParkRecord SelectLastImcompleteByCarNo7(string carNo)
+        public ParkRecord SelectLastIncompleteByCarNo7(string carNo)
         {
             DateTime dateTime=DateTime.Now;
             // Counts seven calendar days back from today at 00:00; on the 10th the start is the

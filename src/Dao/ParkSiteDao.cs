@@ -59,21 +59,21 @@ namespace ElraRex.Dao
         /// <summary>
         /// 新增 ParkSite 信息
         /// </summary>
-        /// <param name="weight"></param>
+        /// <param name="parkSite"></param>
         /// <returns></returns>
-        public bool Insert(Model.ParkSite weight)
+        public bool Insert(Model.ParkSite parkSite)
         {
             try
             {
                 string fields = "";
                 string values = "";
-                foreach (PropertyInfo field in weight.GetType().GetProperties())
+                foreach (PropertyInfo field in parkSite.GetType().GetProperties())
                 {
                     string name = field.Name;
                     string value = "";
-                    if (weight.GetType().GetProperty(field.Name).GetValue(weight, null) != null)
+                    if (parkSite.GetType().GetProperty(field.Name).GetValue(parkSite, null) != null)
                     {
-                        value = weight.GetType().GetProperty(field.Name).GetValue(weight, null).ToString().Trim();
+                        value = parkSite.GetType().GetProperty(field.Name).GetValue(parkSite, null).ToString().Trim();
                     }
 
                     if (name == "id")

@@ -160,7 +160,7 @@ namespace ElraRex.Service
             }
 
             //无进场记录，禁止出场
-            ParkRecord record = recordDao.SelectLastImcompleteByCarNo(car_no);
+            ParkRecord record = recordDao.SelectLastIncompleteByCarNo(car_no);
             if (record == null)
             {
                 LogService.Warning("车牌：" + car_no + ",无进场记录,禁止出场");                
@@ -208,7 +208,7 @@ namespace ElraRex.Service
         {
             ParkCarOwner carOwner = carOwnerDao.Select(car_no, "正常");
 
-            ParkRecord recordIn = recordDao.SelectLastImcompleteByCarNo(car_no);
+            ParkRecord recordIn = recordDao.SelectLastIncompleteByCarNo(car_no);
             if (recordIn == null)
             {
                 LogService.Info("未检测到有进场记录");

@@ -97,7 +97,7 @@ namespace ElraRex.Service
             LogService.Info("开闸");
             ParkCarOwner carOwner = carOwnerDao.Select(channel.car_no, "正常");
 
-            ParkRecord recordIn = recordDao.SelectLastImcompleteByCarNo(channel.car_no);
+            ParkRecord recordIn = recordDao.SelectLastIncompleteByCarNo(channel.car_no);
             if (recordIn == null)
             {
                 LogService.Info("未检测到有进场记录");

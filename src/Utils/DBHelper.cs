@@ -25,7 +25,7 @@ namespace ElraRex.Utils
         /// 2、mysql--通过 此方法启用事务
         /// 3、access--不支持事务，所以此方法需要空过
         /// </summary>                                  
-        void BeginTrain();
+        void BeginTran();
 
         /// <summary>
         /// 提交事务

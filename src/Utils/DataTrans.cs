@@ -9,10 +9,10 @@ namespace ElraRex.Utils;
 //数据处理
 internal class DataTrans
 {
-    public static List<T> DataSetBindList<T>(DataSet dataList, T obj) where T : new()
+    public static List<T> DataSetBindList<T>(DataSet dataSet, T obj) where T : new()
     {
         var list = new List<T>();
-        foreach (DataRow dataRow in dataList.Tables[0].Rows)
+        foreach (DataRow dataRow in dataSet.Tables[0].Rows)
         {
             list.Add(assignmentClass(new T(), dataRow));
         }
@@ -20,10 +20,10 @@ internal class DataTrans
         return list;
     }
 
-    public static T DataSetBindClass<T>(DataSet dataList, T obj) where T : new()
+    public static T DataSetBindClass<T>(DataSet dataSet, T obj) where T : new()
     {
         var result = new T();
-        foreach (DataRow dataRow in dataList.Tables[0].Rows)
+        foreach (DataRow dataRow in dataSet.Tables[0].Rows)
         {
             result = assignmentClass(new T(), dataRow);
         }
@@ -33,7 +33,7 @@ internal class DataTrans
 
     public static T assignmentClass<T>(T obj, DataRow item) where T : new()
     {
-        if ((object)obj == null)
+        if (obj == null)
         {
             obj = new T();
         }

@@ -11,7 +11,7 @@ namespace ElraRex.Utils
 {
     /// <summary>
     /// Every query method opens its own pooled connection and closes it before returning; only the
-    /// reader from ExecuteReader and the transaction from BeginTrain keep theirs until the reader is
+    /// reader from ExecuteReader and the transaction from BeginTran keep theirs until the reader is
     /// closed or DBCommit ends the transaction.
     /// </summary>
     public class MySqlHelper: DBHelper
@@ -69,7 +69,7 @@ namespace ElraRex.Utils
         /// <summary>
         /// 兼容MySqlProXX数据库连接的事务类
         /// </summary>
-        public void BeginTrain()
+        public void BeginTran()
         {
             var dbConnection = new MySqlConnection(connectStr);
             try
@@ -80,8 +80,8 @@ namespace ElraRex.Utils
             catch (Exception ex)
             {
                 dbConnection.Dispose();
-                log.Info("MySqlHelper.BeginTrain异常：" + ex.Message);
-                log.Error("MySqlHelper.BeginTrain异常：" + ex.Message);
+                log.Info("MySqlHelper.BeginTran异常：" + ex.Message);
+                log.Error("MySqlHelper.BeginTran异常：" + ex.Message);
             }
         }
         /// <summary>
@@ -198,12 +198,12 @@ namespace ElraRex.Utils
                         dbCommand.Parameters.AddRange(paramArr);
 
                     }
-                    MySqlDataReader o = dbCommand.ExecuteReader(CommandBehavior.CloseConnection);
+                    MySqlDataReader reader = dbCommand.ExecuteReader(CommandBehavior.CloseConnection);
                     // The parameters are removed from the command so that the same
                     // MySqlParameter objects can be added to another command later; one
                     // parameter cannot belong to two collections.
                     dbCommand.Parameters.Clear();
-                    return o;
+                    return reader;
                 }
             }
             catch (Exception ex)

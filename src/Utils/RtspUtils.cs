@@ -8,9 +8,9 @@ namespace ElraRex.Utils
         /// <summary>
         /// Runs the bundled ffmpeg to save one frame from the RTSP stream to outPath. Returns
         /// outPath once ffmpeg exits, even if it wrote nothing; null only when starting the process
-        /// throws. warterText is not used.
+        /// throws. watermarkText is not used.
         /// </summary>
-        public static string capture(string rtspUrl,string outPath,string warterText=null)
+        public static string capture(string rtspUrl,string outPath,string watermarkText=null)
         {
             string exePath = SystemUtil.BaseDir();
             log.Info("当前根目录：" + exePath);

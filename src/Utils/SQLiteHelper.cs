@@ -42,7 +42,7 @@ namespace ElraRex.Utils
         /// <summary>
         /// 每次调用各用一个连接，事务无法跨调用，所以空过
         /// </summary>
-        public void BeginTrain()
+        public void BeginTran()
         {
         }
 

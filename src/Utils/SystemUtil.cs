@@ -115,7 +115,7 @@ namespace ElraRex.Utils
 
         private bool MousePositionTimedEvent(object sender, EventArgs e)
         {
-            if (!HaveUsedTo())
+            if (!HasMouseMoved())
             {
                 checkCount++;
                 log.Info("无操作时间：" + checkCount.ToString());
@@ -176,7 +176,7 @@ namespace ElraRex.Utils
             public int Y;
         }
 
-        private bool HaveUsedTo()
+        private bool HasMouseMoved()
         {
             Point newPos = GetMousePoint();
             if (newPos == mousePosition)

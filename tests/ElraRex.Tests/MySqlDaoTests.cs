@@ -54,13 +54,13 @@ namespace ElraRex.Tests
             string time_in = DateTime.Now.AddMinutes(-75).ToString("yyyy-MM-dd HH:mm:ss");
             Assert.True(dao.Insert(Record("1", "未出场", time_in)));
 
-            ParkRecord recordIn = dao.SelectLastImcompleteByCarNo(plate + "1");
+            ParkRecord recordIn = dao.SelectLastIncompleteByCarNo(plate + "1");
             Assert.NotNull(recordIn);
             recordIn.state = "已出场";
             recordIn.time_out = TimeUtils.getCurrentTime();
             recordIn.time_park = TimeUtils.countDiff(recordIn.time_in, recordIn.time_out);
             Assert.True(dao.Update(recordIn));
-            Assert.Null(dao.SelectLastImcompleteByCarNo(plate + "1"));
+            Assert.Null(dao.SelectLastIncompleteByCarNo(plate + "1"));
             Assert.Equal("1小时15分", dao.SelectLast(plate + "1").time_park);
 
             dao.Insert(Record("2", "无进场", "2026-12-01 08:00:00"));
@@ -78,7 +78,7 @@ namespace ElraRex.Tests
             var helper = (MySqlHelper)MysqlDao.helper;
             Assert.True(helper.TableExists("park_record"));
             Assert.False(helper.TableExists("no_such_table"));
-            helper.BeginTrain();
+            helper.BeginTran();
             helper.DBCommit();
             Assert.ThrowsAny<Exception>(() => helper.SaveFile("insert into no_such_table(f) values(@file)", new byte[] { 1 }));
         }
@@ -88,10 +88,10 @@ namespace ElraRex.Tests
         {
             var dao = new ParkRecordDao();
             dao.Insert(Record("1", "未出场", DateTime.Now.AddDays(-8).ToString("yyyy-MM-dd HH:mm:ss")));
-            Assert.Null(dao.SelectLastImcompleteByCarNo7(plate + "1"));
+            Assert.Null(dao.SelectLastIncompleteByCarNo7(plate + "1"));
 
             dao.Insert(Record("2", "未出场", TimeUtils.getCurrentTime()));
-            Assert.NotNull(dao.SelectLastImcompleteByCarNo7(plate + "2"));
+            Assert.NotNull(dao.SelectLastIncompleteByCarNo7(plate + "2"));
 
             ParkRecord record = dao.SelectLast(plate + "2");
             record.state = "已出场";

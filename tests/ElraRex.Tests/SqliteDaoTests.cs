@@ -79,7 +79,7 @@ namespace ElraRex.Tests
             string time_in = Now(-250);
             Assert.True(dao.Insert(new ParkRecord { park_id = 1, car_no = "苏A12345", car_no_color = "蓝", channel_in = "入口", time_in = time_in, car_owner = "", car_owner_type = "临时车", state = "未出场", time = time_in }));
 
-            ParkRecord recordIn = dao.SelectLastImcompleteByCarNo("苏a12345");
+            ParkRecord recordIn = dao.SelectLastIncompleteByCarNo("苏a12345");
             Assert.NotNull(recordIn);
             Assert.Equal("临时车", recordIn.car_owner_type);
 
@@ -89,7 +89,7 @@ namespace ElraRex.Tests
             recordIn.time_park = TimeUtils.countDiff(recordIn.time_in, recordIn.time_out);
             Assert.True(dao.Update(recordIn));
 
-            Assert.Null(dao.SelectLastImcompleteByCarNo("苏A12345"));
+            Assert.Null(dao.SelectLastIncompleteByCarNo("苏A12345"));
             ParkRecord last = dao.SelectLast("苏A12345");
             Assert.Equal("已出场", last.state);
             Assert.Equal("4小时10分", last.time_park);
@@ -102,7 +102,7 @@ namespace ElraRex.Tests
             var dao = new ParkRecordDao();
             dao.Insert(Record("苏B00001", "未出场", Now(-60)));
             dao.Insert(Record("苏B00001", "已出场", Now(-30)));
-            Assert.Null(dao.SelectLastImcompleteByCarNo("苏B00001"));
+            Assert.Null(dao.SelectLastIncompleteByCarNo("苏B00001"));
             Assert.Null(dao.SelectLast("苏B99999"));
         }
 
@@ -112,11 +112,11 @@ namespace ElraRex.Tests
         {
             var dao = new ParkRecordDao();
             dao.Insert(Record("苏C00001", "未出场", DateTime.Now.AddDays(-9).ToString("yyyy-MM-dd HH:mm:ss")));
-            Assert.NotNull(dao.SelectLastImcompleteByCarNo("苏C00001"));
-            Assert.Null(dao.SelectLastImcompleteByCarNo7("苏C00001"));
+            Assert.NotNull(dao.SelectLastIncompleteByCarNo("苏C00001"));
+            Assert.Null(dao.SelectLastIncompleteByCarNo7("苏C00001"));
 
             dao.Insert(Record("苏C00002", "未出场", Now(-120)));
-            Assert.NotNull(dao.SelectLastImcompleteByCarNo7("苏C00002"));
+            Assert.NotNull(dao.SelectLastIncompleteByCarNo7("苏C00002"));
 
             ParkRecord record = dao.SelectLast("苏C00002");
             record.state = "已出场";

@@ -31,7 +31,7 @@ namespace ElraRex.WebServer.Controller
                 return resultBean;
             }
 
-            ParkRecord entity = recordDao.SelectLastImcompleteByCarNo7(car_no);
+            ParkRecord entity = recordDao.SelectLastIncompleteByCarNo7(car_no);
             if (entity == null)
             {
                 resultBean.data = "0";
