@@ -46,8 +46,7 @@ namespace ElraRex
 
             loginVM.bgImg = SystemUtil.BaseDir() + "imgs\\login_bg.jpg";
 
-            var list = sysUserinfoDao.Select();
-            loginVM.list = list;
+            loginVM.list = sysUserinfoDao.Select();
 
            
 
@@ -79,8 +78,7 @@ namespace ElraRex
             if (loginVM.auto_login == 1)
             {
                 tb_Username.Text = dictDao.get("auto_login_username");
-                var pw = dictDao.get("auto_login_password");
-                this.pwdTmp = pw;
+                this.pwdTmp = dictDao.get("auto_login_password");
 
                 int i = loginVM.auto_login_delay_time;
                 while (i > 0)
@@ -220,7 +218,7 @@ namespace ElraRex
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void Button_Click_Close(object sender, RoutedEventArgs e)
         {
             this.Close();
         }

@@ -249,7 +249,7 @@ namespace ElraRex.Service
                 setCurrCarToChannelList(ocr, "", "", "", "");
             }
         }
-        private void towOpenGateway(int n)
+        private void openGatewayTwice(int n)
         {
             Task.Run(() =>
             {

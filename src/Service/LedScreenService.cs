@@ -77,11 +77,11 @@ namespace ElraRex.Service
             }
             content = text;
             send_time = DateTime.Now;
-            TEXT_CONTEXT[] tEXT_CONTEXTs = parseText(text);
+            TEXT_CONTEXT[] textContexts = parseText(text);
             List<IOCR> list = mainVM.ocrList;
             if (ocr != null)
             {
-                ocr.LED_MuiltLineDisAndPlayVoice(ref tEXT_CONTEXTs, text, 0, 60);
+                ocr.LED_MuiltLineDisAndPlayVoice(ref textContexts, text, 0, 60);
                 return;
             }
             if (list == null)
@@ -90,8 +90,8 @@ namespace ElraRex.Service
             }
             for (int i=0; i < list.Count; i++)
             {
-                IOCR u = list[i];
-                u.LED_MuiltLineDisAndPlayVoice(ref tEXT_CONTEXTs, text, 0, 60);
+                IOCR device = list[i];
+                device.LED_MuiltLineDisAndPlayVoice(ref textContexts, text, 0, 60);
             }
 
         }
@@ -102,29 +102,29 @@ namespace ElraRex.Service
             {
                 return;
             }
-            TEXT_CONTEXT[] tEXT_CONTEXTs = parseText(text);
+            TEXT_CONTEXT[] textContexts = parseText(text);
             List<IOCR> list = mainVM.ocrList;
             if (list == null || list.Count == 0)
             {
                 return;
             }
-            foreach (IOCR u in list)
+            foreach (IOCR device in list)
             {
-                u.LED_MuiltLineDisAndPlayVoice(ref tEXT_CONTEXTs, "", 0, 60);
+                device.LED_MuiltLineDisAndPlayVoice(ref textContexts, "", 0, 60);
             }
         }
 
         public void SendToOCRInit()
         {
-            TEXT_CONTEXT[] tEXT_CONTEXTs = parseText("初始化,5秒");
+            TEXT_CONTEXT[] textContexts = parseText("初始化,5秒");
             List<IOCR> list = mainVM.ocrList;
             if (list == null || list.Count == 0)
             {
                 return;
             }
-            foreach (IOCR u in list)
+            foreach (IOCR device in list)
             {
-                u.LED_MuiltLineDisAndPlayVoice(ref tEXT_CONTEXTs, "", 0, 5);
+                device.LED_MuiltLineDisAndPlayVoice(ref textContexts, "", 0, 5);
             }
         }
 
@@ -138,31 +138,31 @@ namespace ElraRex.Service
             string[] texts = text.Split(',');
             var len = Math.Min(texts.Length, 4);
             //识别器字节结构体
-            TEXT_CONTEXT[] tEXT_CONTEXTs = new TEXT_CONTEXT[4];
+            TEXT_CONTEXT[] textContexts = new TEXT_CONTEXT[4];
 
             //需要显示的文字数量
             for (int i = 0; i < len; i++)
             {
-                tEXT_CONTEXTs[i].LID = (byte)i;
-                tEXT_CONTEXTs[i].DisMode = (byte)1;
-                tEXT_CONTEXTs[i].DelayTime = 255;
-                tEXT_CONTEXTs[i].DisTimes = 255;
-                tEXT_CONTEXTs[i].TextColor = 255;
-                tEXT_CONTEXTs[i].Text = texts[i];
+                textContexts[i].LID = (byte)i;
+                textContexts[i].DisMode = 1;
+                textContexts[i].DelayTime = 255;
+                textContexts[i].DisTimes = 255;
+                textContexts[i].TextColor = 255;
+                textContexts[i].Text = texts[i];
             }
             if (len < 4)
             {
                 for (int i = 0; i < 4 - len; i++)
                 {
-                    tEXT_CONTEXTs[i + len].LID = (byte)(i + len);
-                    tEXT_CONTEXTs[i + len].DisMode = (byte)0;
-                    tEXT_CONTEXTs[i + len].DelayTime = 255;
-                    tEXT_CONTEXTs[i + len].DisTimes = 255;
-                    tEXT_CONTEXTs[i + len].TextColor = 255;
-                    tEXT_CONTEXTs[i + len].Text = " ";
+                    textContexts[i + len].LID = (byte)(i + len);
+                    textContexts[i + len].DisMode = 0;
+                    textContexts[i + len].DelayTime = 255;
+                    textContexts[i + len].DisTimes = 255;
+                    textContexts[i + len].TextColor = 255;
+                    textContexts[i + len].Text = " ";
                 }
             }
-            return tEXT_CONTEXTs;
+            return textContexts;
         }
     }
 }

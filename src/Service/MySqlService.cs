@@ -38,20 +38,18 @@ namespace ElraRex.Service
         public static string getMysqlConnStr(string ip, string port, string database, string username, string password)
         {
             MySqlService.database = database;
-            string conn = "datasource=" + ip +
+            return "datasource=" + ip +
                     ";username=" + username +
                     ";password=" + password +
                     ";port=" + port +
                     ";database=" + database +
                     ";Charset=utf8mb4;SslMode=None;Pooling=true;allowPublicKeyRetrieval=true";
-            return conn;
         }
 
         public MySqlService(MainVM mainVM,string ip, string port, string database, string username, string password)
         {
             this.mainVM = mainVM;
-            string conn = getMysqlConnStr(ip, port, database, username,password);
-            helper = ElraRex.Utils.MySqlHelper.getInstance(conn);
+            helper = ElraRex.Utils.MySqlHelper.getInstance(getMysqlConnStr(ip, port, database, username,password));
         }
 
         public void Init()

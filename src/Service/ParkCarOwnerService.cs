@@ -18,11 +18,11 @@ namespace ElraRex.Service
         public bool isVip(String car_no)
         {
             //1.当前车牌存在
-            var ParkCarOwner = parkCarOwnerDao.Select(car_no, "正常");
-            if (ParkCarOwner == null)
+            var carOwner = parkCarOwnerDao.Select(car_no, "正常");
+            if (carOwner == null)
                 return false;
             //2.月租车类型
-            if (ParkCarOwner.type == "VIP车" && ParkCarOwner.state == "正常" )
+            if (carOwner.type == "VIP车" && carOwner.state == "正常" )
             {
                 return true;
             }
@@ -38,11 +38,11 @@ namespace ElraRex.Service
         public bool isWorker(String car_no)
         {
             //1.当前车牌存在
-            var ParkCarOwner = parkCarOwnerDao.Select(car_no, "正常");
-            if (ParkCarOwner == null)
+            var carOwner = parkCarOwnerDao.Select(car_no, "正常");
+            if (carOwner == null)
                 return false;
             //2.月租车类型
-            if (ParkCarOwner.type == "员工车" && ParkCarOwner.state == "正常")
+            if (carOwner.type == "员工车" && carOwner.state == "正常")
             {
                 return true;
             }

@@ -22,9 +22,9 @@ namespace ElraRex.Service
                 return false;
             }
             var carNos = no_carNos.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (var i_n in carNos)
+            foreach (var no_carNo in carNos)
             {
-                if (carNo.Contains(i_n))
+                if (carNo.Contains(no_carNo))
                 {
                     LogService.Info(string.Concat("无需识别车牌规则: ", no_carNos, "，检测到无需识别车牌: ", carNo));
                     return true;

@@ -50,17 +50,17 @@ namespace ElraRex.Service
             {
                 return false;
             }
-            DateTimeOffset time1 = DateTimeOffset.Parse(lastTime);
-            DateTimeOffset time2 = DateTimeOffset.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            DateTimeOffset lastDateTime = DateTimeOffset.Parse(lastTime);
+            DateTimeOffset now = DateTimeOffset.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             // 计算时间差
-            TimeSpan timeDifference = time2 - time1;
+            TimeSpan timeDifference = now - lastDateTime;
             double secondDifference = timeDifference.TotalSeconds;
             int time_sec = 30;
             //没有配置时间的话，初始化为30秒
-            int changeChannel_time_sec = dictDao.get("delay_time").ToInt(0);
-            if (changeChannel_time_sec > 0)
+            int delay_time_sec = dictDao.get("delay_time").ToInt(0);
+            if (delay_time_sec > 0)
             {
-                time_sec = changeChannel_time_sec;
+                time_sec = delay_time_sec;
             }
             if (secondDifference > time_sec)
             {
@@ -80,16 +80,14 @@ namespace ElraRex.Service
             if(page == null)
             {
                 page = new Page();
-                page.pageSize = 20;
+                page.pageSize = Constants.PAGE_SIZE;
                 mainVM.page = page;
             }
             var total =  recordDao.Total(mainVM.condition, page);
-            var totalPage = (total + page.pageSize - 1) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + page.pageSize - 1) / page.pageSize;
             page.total = total;
             mainVM.page = page;
-            var list = recordDao.Page(mainVM.condition, page);
-            mainVM.recordList =  list;
+            mainVM.recordList = recordDao.Page(mainVM.condition, page);
             log.Info("刷新结束");
         }
 

@@ -163,10 +163,10 @@ namespace ElraRex.Service
             }
 
             //确认预约车辆
-            bool b = getPreData(carNo);
+            bool hasPreData = getPreData(carNo);
             if (dictDao.get("is_must_pre").ToInt(0) == 1)
             {
-                if (!b)
+                if (!hasPreData)
                 {
                     //没有找到预约车辆信息
                     return false;

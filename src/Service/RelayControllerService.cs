@@ -111,7 +111,7 @@ namespace ElraRex.Service
                 Open(n * 2);
                 try
                 {
-                    Thread.Sleep(500);
+                    Thread.Sleep(Constants.GATEWAY_PRESS_TIME);
                 }
                 catch { }
                 Close(n * 2);
@@ -124,7 +124,7 @@ namespace ElraRex.Service
                 Open(n * 2 + 1);
                 try
                 {
-                    Thread.Sleep(500);
+                    Thread.Sleep(Constants.GATEWAY_PRESS_TIME);
                 }
                 catch { }
                 Close(n * 2 + 1);
@@ -152,7 +152,7 @@ namespace ElraRex.Service
         }
         public bool[] ReadIn4()
         {
-            bool[] defaluts = new bool[4];
+            bool[] defaults = new bool[4];
             lock (_lockObject)
             {
                 try
@@ -162,7 +162,7 @@ namespace ElraRex.Service
                 catch (Exception ex)
                 {
                     log.Info("RelayContoller.ReadIn4()读取输入异常：" + ex.Message);
-                    return defaluts;
+                    return defaults;
                 }
             }
         }

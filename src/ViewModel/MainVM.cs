@@ -99,14 +99,14 @@ namespace ElraRex.ViewModel
         public string username_online { get; set; }
 
 
-        private SysSet _sysSetd;
+        private SysSet _sysSet;
 
         public SysSet sysSet
         {
-            get => _sysSetd;
+            get => _sysSet;
             set
             {
-                _sysSetd = value;
+                _sysSet = value;
                 OnPropertyChanged("sysSet");
             }
         }

@@ -489,8 +489,8 @@ namespace ElraRex.Devic.Video.HC
                 byte[] sData = new byte[dwBufSize];
                 Marshal.Copy(pBuffer, sData, 0, (Int32)dwBufSize);
 
-                string str = "实时流数据.ps";
-                FileStream fs = new FileStream(str, FileMode.Create);
+                string fileName = "实时流数据.ps";
+                FileStream fs = new FileStream(fileName, FileMode.Create);
                 int iLen = (int)dwBufSize;
                 fs.Write(sData, 0, iLen);
                 fs.Close();
@@ -633,8 +633,8 @@ namespace ElraRex.Devic.Video.HC
         /// <param name="pUser"></param>
         public void VoiceDataCallBack(Int32 lVoiceComHandle, IntPtr pRecvDataBuffer, uint dwBufSize, byte byAudioFlag, IntPtr pUser)
         {
-            byte[] str = new byte[dwBufSize];
-            Marshal.Copy(pRecvDataBuffer, str, 0, (Int32)dwBufSize);
+            byte[] voiceData = new byte[dwBufSize];
+            Marshal.Copy(pRecvDataBuffer, voiceData, 0, (Int32)dwBufSize);
             //音频数据回调，该回调函数如不使用，SDK会采集语音数据并直接传输; 如果设置了该回调函数，则不会采集语音, 该回掉函数中的数据需要用户自己按照协议发送给设备
             //如果是G722音频编码，语音数据最长为80字节，下次回调之前数据使用完毕，
             //如果是PCM音频编码，有320， 1024， 2048字节等多种情况，一般不会超过4096字节，下次回调之前数据使用完毕
@@ -643,19 +643,19 @@ namespace ElraRex.Devic.Video.HC
             if (byAudioFlag == 0)//pc send data
             {
                 // pc采集音频
-                string str1 = "PC采集音频文件.pcm";
-                FileStream fs = new FileStream(str1, FileMode.Create);
+                string fileName = "PC采集音频文件.pcm";
+                FileStream fs = new FileStream(fileName, FileMode.Create);
                 int iLen = (int)dwBufSize;
-                fs.Write(str, 0, iLen);
+                fs.Write(voiceData, 0, iLen);
                 fs.Close();
             }
             if (byAudioFlag == 1)//device send data
             {
                 //设备采集音频
-                string str2 = "设备音频文件.pcm";
-                FileStream fs = new FileStream(str2, FileMode.Create);
+                string fileName = "设备音频文件.pcm";
+                FileStream fs = new FileStream(fileName, FileMode.Create);
                 int iLen = (int)dwBufSize;
-                fs.Write(str, 0, iLen);
+                fs.Write(voiceData, 0, iLen);
                 fs.Close();
             }
         }
@@ -665,7 +665,7 @@ namespace ElraRex.Devic.Video.HC
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btnVioceTalk_Click(object sender, EventArgs e)
+        private void btnVoiceTalk_Click(object sender, EventArgs e)
         {
             // m_bTalk follows the same rule: it changes only on SDK success.
             if (m_bTalk == false)
@@ -673,7 +673,7 @@ namespace ElraRex.Devic.Video.HC
                 uint dwVoiceChan = 1;//语音通道
                 bool bNeedCBNoEncData = true;//需要进行音频回调
                 VoiceCallback = new VOICEDATACALLBACKV30(VoiceDataCallBack);//音频数据回调函数
-                lVoiceComHandle = CHCNetSDK.NET_DVR_StartVoiceCom_V30(m_lUserID, (UInt32)dwVoiceChan, bNeedCBNoEncData, VoiceCallback, IntPtr.Zero);//start voice talk
+                lVoiceComHandle = CHCNetSDK.NET_DVR_StartVoiceCom_V30(m_lUserID, dwVoiceChan, bNeedCBNoEncData, VoiceCallback, IntPtr.Zero);//start voice talk
                 if (lVoiceComHandle < 0)
                 {
                     iLastErr = CHCNetSDK.NET_DVR_GetLastError();
@@ -948,17 +948,17 @@ namespace ElraRex.Devic.Video.HC
 		//抬杆，打开道闸
         public void openGate()
         {
-            NET_DVR_BARRIERGATE_CFG struAudioAlarmOutCfg = new NET_DVR_BARRIERGATE_CFG();
-            struAudioAlarmOutCfg.dwSize = (uint)Marshal.SizeOf(struAudioAlarmOutCfg);
-            struAudioAlarmOutCfg.dwChannel = (uint)channelNo; //通道号
-            struAudioAlarmOutCfg.byLaneNo = 1;//车道号
-            struAudioAlarmOutCfg.byBarrierGateCtrl = 1;//控制道闸  1-抬起
-            struAudioAlarmOutCfg.byEntranceNo = 1;//出入口编号；1-入口,2-出
-            struAudioAlarmOutCfg.byUnlock = 0;
+            NET_DVR_BARRIERGATE_CFG struBarrierGateCfg = new NET_DVR_BARRIERGATE_CFG();
+            struBarrierGateCfg.dwSize = (uint)Marshal.SizeOf(struBarrierGateCfg);
+            struBarrierGateCfg.dwChannel = (uint)channelNo; //通道号
+            struBarrierGateCfg.byLaneNo = 1;//车道号
+            struBarrierGateCfg.byBarrierGateCtrl = 1;//控制道闸  1-抬起
+            struBarrierGateCfg.byEntranceNo = 1;//出入口编号；1-入口,2-出
+            struBarrierGateCfg.byUnlock = 0;
 
-            int dwSize = (int)struAudioAlarmOutCfg.dwSize;
+            int dwSize = (int)struBarrierGateCfg.dwSize;
             IntPtr ptrCfgInfo = Marshal.AllocHGlobal(dwSize);
-            Marshal.StructureToPtr(struAudioAlarmOutCfg, ptrCfgInfo, true);
+            Marshal.StructureToPtr(struBarrierGateCfg, ptrCfgInfo, true);
             // Needs a live session; with m_lUserID at -1 the call fails and the error is logged.
             bool sent = NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize);
             Marshal.FreeHGlobal(ptrCfgInfo);
@@ -976,17 +976,17 @@ namespace ElraRex.Devic.Video.HC
         /// </summary>
         public void openGate_AlarmOut()
         {
-            NET_DVR_BARRIERGATE_CFG struAudioAlarmOutCfg = new NET_DVR_BARRIERGATE_CFG();
-            struAudioAlarmOutCfg.dwSize = (uint)Marshal.SizeOf(struAudioAlarmOutCfg);
-            struAudioAlarmOutCfg.dwChannel = 1; //通道号
-            struAudioAlarmOutCfg.byLaneNo = 1;
-            struAudioAlarmOutCfg.byBarrierGateCtrl = 0;  //报警输出
-            struAudioAlarmOutCfg.byEntranceNo = 1;
-            struAudioAlarmOutCfg.byUnlock = 0;
+            NET_DVR_BARRIERGATE_CFG struBarrierGateCfg = new NET_DVR_BARRIERGATE_CFG();
+            struBarrierGateCfg.dwSize = (uint)Marshal.SizeOf(struBarrierGateCfg);
+            struBarrierGateCfg.dwChannel = 1; //通道号
+            struBarrierGateCfg.byLaneNo = 1;
+            struBarrierGateCfg.byBarrierGateCtrl = 0;  //报警输出
+            struBarrierGateCfg.byEntranceNo = 1;
+            struBarrierGateCfg.byUnlock = 0;
 
-            int dwSize = (int)struAudioAlarmOutCfg.dwSize;
+            int dwSize = (int)struBarrierGateCfg.dwSize;
             IntPtr ptrCfgInfo = Marshal.AllocHGlobal(dwSize);
-            Marshal.StructureToPtr(struAudioAlarmOutCfg, ptrCfgInfo, true);
+            Marshal.StructureToPtr(struBarrierGateCfg, ptrCfgInfo, true);
             bool sent = NET_DVR_RemoteControl(m_lUserID, 3128, ptrCfgInfo, dwSize);
             Marshal.FreeHGlobal(ptrCfgInfo);
             if (!sent)
