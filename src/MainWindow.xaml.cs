@@ -39,7 +39,7 @@ namespace ElraRex
             InitializeComponent();
             this.DataContext = this.mainVM;
 
-            this.PaggLoad();
+            this.PageLoad();
             Instance = this;
         }
 
@@ -123,7 +123,7 @@ namespace ElraRex
             window.ShowDialog();
         }
 
-        private void PaggLoad()
+        private void PageLoad()
         {
             mainVM.condition = new Condition();
             mainVM.parkRecord = new ParkRecord();
@@ -210,7 +210,7 @@ namespace ElraRex
             if (page == null)
             {
                 page = new Page();
-                page.pageSize = 20;
+                page.pageSize = Constants.PAGE_SIZE;
                 this.mainVM.page = page;
             }
 
@@ -220,13 +220,11 @@ namespace ElraRex
             // Ceiling division. With 45 records and a page size of 20 this gives (45 + 19) / 20 =
             // 3 pages, and 0 records gives 0 pages. A page size of 0 would throw a divide-by-zero
             // exception.
-            int totalPage = (total + (page.pageSize - 1)) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + (page.pageSize - 1)) / page.pageSize;
             page.total = total;
             this.mainVM.page = page;
 
-            List<ParkRecord> recordList = recordDao.Page(mainVM.condition, page);
-            this.mainVM.recordList = recordList;
+            this.mainVM.recordList = recordDao.Page(mainVM.condition, page);
             log.Info("刷新结束");
 
         }
@@ -243,20 +241,18 @@ namespace ElraRex
             }
 
             int total = recordDao.Total(mainVM.condition, page);
-            int totalPage = (total + (page.pageSize - 1)) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + (page.pageSize - 1)) / page.pageSize;
             page.total = total;
             this.mainVM.page = page;
 
-            List<ParkRecord> recordList = this.recordDao.Page(mainVM.condition, page);
-            this.mainVM.recordList = recordList;
+            this.mainVM.recordList = this.recordDao.Page(mainVM.condition, page);
         }
 
         private bool isInit = true;
         private void Button_Select_PageSize(object sender, RoutedEventArgs e)
         {
             // SelectionChanged can fire while InitializeComponent applies SelectedIndex, before
-            // PaggLoad has created the page, so there is nothing to resize yet; that first selection
+            // PageLoad has created the page, so there is nothing to resize yet; that first selection
             // uses up the skip below.
             if (mainVM.page == null) { isInit = false; return; }
             string item = ((ComboBox)sender).SelectedItem.ToString();
@@ -264,19 +260,19 @@ namespace ElraRex
             // SelectedItem is a ComboBoxItem, and its ToString gives text like
             // "System.Windows.Controls.ComboBoxItem: 20". The number is taken from after the
             // colon.
-            string[] arr = item.Split(':');
-            if (arr.Length != 2)
+            string[] parts = item.Split(':');
+            if (parts.Length != 2)
             {
                 return;
             }
             // The first selection of 20 comes from the XAML default, not from the user. It is
             // skipped once so that startup does not run a second query.
-            if (Utility.ToInt(arr[1], 0) == 20 && isInit)
+            if (Utility.ToInt(parts[1], 0) == 20 && isInit)
             {
                 this.isInit = false;
                 return;
             }
-            this.mainVM.page.pageSize = Utility.ToInt(arr[1], 0);
+            this.mainVM.page.pageSize = Utility.ToInt(parts[1], 0);
             this.Button_Select(sender, e);
         }
         private void Button_Select_Today(object sender, RoutedEventArgs e)
@@ -306,13 +302,11 @@ namespace ElraRex
             page.pageNo = 1;
 
             int total = recordDao.Total(mainVM.condition, page);
-            int totalPage = (total + (page.pageSize - 1)) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + (page.pageSize - 1)) / page.pageSize;
             page.total = total;
             this.mainVM.page = page;
 
-            List<ParkRecord> recordList = recordDao.Page(mainVM.condition, page);
-            this.mainVM.recordList = recordList;
+            this.mainVM.recordList = recordDao.Page(mainVM.condition, page);
         }
 
 
@@ -385,7 +379,7 @@ namespace ElraRex
                 }
             }
         }
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Button_Click_Preview(object sender, RoutedEventArgs e)
         {
 
             // 从DataGrid行中获取按钮的上下文对象
@@ -465,8 +459,8 @@ namespace ElraRex
                     return;
                 }
                 // The image path is treated as relative to the application folder.
-                System.Windows.Media.Imaging.BitmapImage bitmap1 = new System.Windows.Media.Imaging.BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + img));
-                System.Windows.Window window = new FullScreenImgWindow(new System.Windows.Controls.Image() { Source = bitmap1, Stretch = System.Windows.Media.Stretch.Uniform });
+                System.Windows.Media.Imaging.BitmapImage bitmap = new System.Windows.Media.Imaging.BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + img));
+                System.Windows.Window window = new FullScreenImgWindow(new System.Windows.Controls.Image() { Source = bitmap, Stretch = System.Windows.Media.Stretch.Uniform });
                 window.ShowDialog();
             }catch (Exception ex)
             {

@@ -48,7 +48,7 @@ namespace ElraRex.Window
             InitializeComponent();
             DataContext = vm;
             vm.blackList = new BlackList();
-            vm.page = new Page() { pageSize = 20, pageNo = 1 };
+            vm.page = new Page() { pageSize = Constants.PAGE_SIZE, pageNo = 1 };
             Query();
         }
 

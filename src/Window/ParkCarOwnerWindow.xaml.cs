@@ -64,7 +64,7 @@ namespace ElraRex.Window
         {
             // pageSize must be set before the first query; the ceiling division below divides by
             // it, and zero would throw.
-            page.pageSize = 20;
+            page.pageSize = Constants.PAGE_SIZE;
             vm.page = page;
             vm.parkCarOwner = new ParkCarOwner();
             // New owners start in the "正常" state, which the state column shows.
@@ -86,8 +86,8 @@ namespace ElraRex.Window
             {
                 // Only inserts reduce the dates to day precision; unparseable text is stored
                 // unchanged.
-                vm.parkCarOwner.time_start = tranceFormatDatetime(vm.parkCarOwner.time_start, "yyyy-MM-dd");
-                vm.parkCarOwner.time_end = tranceFormatDatetime(vm.parkCarOwner.time_end, "yyyy-MM-dd");
+                vm.parkCarOwner.time_start = formatDatetime(vm.parkCarOwner.time_start, "yyyy-MM-dd");
+                vm.parkCarOwner.time_end = formatDatetime(vm.parkCarOwner.time_end, "yyyy-MM-dd");
                 dao.Insert(vm.parkCarOwner);
                 Button_Select(null, null);
                 return;
@@ -104,13 +104,11 @@ namespace ElraRex.Window
             {
                 page.pageNo = 1;
             }
-            var absPath1 = dao.Page(vm.parkCarOwner, page);
-            vm.list = absPath1;
+            vm.list = dao.Page(vm.parkCarOwner, page);
             int total = dao.Total(vm.parkCarOwner, page);
             // Ceiling division, for example total 41 with pageSize 20 gives (41 + 19) / 20 = 3
             // pages, and total 0 gives 0.
-            int result = (total + (page.pageSize - 1)) / page.pageSize;
-            page.totalPage = result;
+            page.totalPage = (total + (page.pageSize - 1)) / page.pageSize;
             page.total = total;
             vm.page = page;
         }
@@ -126,7 +124,7 @@ namespace ElraRex.Window
         /// <summary>
         /// 转换日期格式(string time):
         /// </summary>
-        private string tranceFormatDatetime(string time, string formatter)
+        private string formatDatetime(string time, string formatter)
         {
             DateTime dateTime;
             if (time != null && time != "" && DateTime.TryParse(time, out dateTime))
@@ -156,8 +154,7 @@ namespace ElraRex.Window
             }
             // The form edits a copy, so typing does not change the grid row until Save writes it
             // and the list is reloaded.
-            ParkCarOwner vo = SystemUtil.DeepCopyByReflect(o);
-            vm.parkCarOwner = vo;
+            vm.parkCarOwner = SystemUtil.DeepCopyByReflect(o);
         }
         private void Page_Select(object sender, RoutedEventArgs e)
         {
@@ -169,11 +166,9 @@ namespace ElraRex.Window
                 // it.
                 page.pageNo = pagination.PageIndex;
             }
-            List<ParkCarOwner> absPath1 = dao.Page(vm.parkCarOwner, page);
-            vm.list = absPath1;
+            vm.list = dao.Page(vm.parkCarOwner, page);
             int total = dao.Total(vm.parkCarOwner, page);
-            int result = (total + (page.pageSize - 1)) / page.pageSize;
-            page.totalPage = result;
+            page.totalPage = (total + (page.pageSize - 1)) / page.pageSize;
             page.total = total;
             vm.page = page;
         }

@@ -137,7 +137,7 @@ namespace ElraRex.Window
             }
         }
 
-        private void Button_Click_Canel(object sender, RoutedEventArgs e)
+        private void Button_Click_Cancel(object sender, RoutedEventArgs e)
         {
             Close();
         }
@@ -148,9 +148,9 @@ namespace ElraRex.Window
             int openNum = 0;
             if (vm.parkChannelList1 != null)
             {
-                foreach (ParkChannel parkChannel1 in vm.parkChannelList1)
+                foreach (ParkChannel parkChannel in vm.parkChannelList1)
                 {
-                    if (parkChannel1.state == 1)
+                    if (parkChannel.state == 1)
                     {
                         openNum++;
                     }
@@ -165,30 +165,30 @@ namespace ElraRex.Window
             // Every channel row is written back whether or not it changed.
             if (vm.parkChannelList1 != null)
             {
-                foreach (ParkChannel parkChannel1 in vm.parkChannelList1)
+                foreach (ParkChannel parkChannel in vm.parkChannelList1)
                 {
-                    parkChannelDao.Update(parkChannel1);
+                    parkChannelDao.Update(parkChannel);
                 }
             }
             if (vm.parkChannelList2 != null)
             {
-                foreach (ParkChannel parkChannel1 in vm.parkChannelList2)
+                foreach (ParkChannel parkChannel in vm.parkChannelList2)
                 {
-                    parkChannelDao.Update(parkChannel1);
+                    parkChannelDao.Update(parkChannel);
                 }
             }
             if (vm.parkChannelList3 != null)
             {
-                foreach (ParkChannel parkChannel1 in vm.parkChannelList3)
+                foreach (ParkChannel parkChannel in vm.parkChannelList3)
                 {
-                    parkChannelDao.Update(parkChannel1);
+                    parkChannelDao.Update(parkChannel);
                 }
             }
             if (vm.parkChannelList4 != null)
             {
-                foreach (ParkChannel parkChannel1 in vm.parkChannelList4)
+                foreach (ParkChannel parkChannel in vm.parkChannelList4)
                 {
-                    parkChannelDao.Update(parkChannel1);
+                    parkChannelDao.Update(parkChannel);
                 }
             }
             // The ignore list is saved only after all channel updates have finished.

@@ -85,18 +85,16 @@ namespace ElraRex.Window
             if (page == null)
             {
                 page = new Page();
-                page.pageSize = 20;
+                page.pageSize = Constants.PAGE_SIZE;
                 vm.page = page;
             }
             int total = recordDao.Total(vm.condition, page);
             // Ceiling division, for example 101 records at 50 per page give (101 + 49) / 50 = 3
             // pages.
-            int totalPage = (total + page.pageSize - 1) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + page.pageSize - 1) / page.pageSize;
             page.total = total;
             vm.page = page;
-            var record = recordDao.Page(vm.condition, page);
-            vm.recordList = record;
+            vm.recordList = recordDao.Page(vm.condition, page);
             log.Info("刷新结束");
         }
         private void Page_Select(object sender, RoutedEventArgs e)
@@ -108,12 +106,10 @@ namespace ElraRex.Window
                 page.pageNo = pagination.PageIndex;
             }
             int total = recordDao.Total(vm.condition, page);
-            int totalPage = (total + page.pageSize - 1) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + page.pageSize - 1) / page.pageSize;
             page.total = total;
             vm.page = page;
-            var record = recordDao.Page(vm.condition, page);
-            vm.recordList = record;
+            vm.recordList = recordDao.Page(vm.condition, page);
         }
         private void Button_Select_PageSize(object sender, RoutedEventArgs e)
         {
@@ -126,18 +122,18 @@ namespace ElraRex.Window
             }
             // SelectedItem.ToString() on a ComboBoxItem gives its type name, a colon and the
             // content, so index 1 holds the size text.
-            string[] pageSize = ((System.Windows.Controls.ComboBox)sender).SelectedItem.ToString().Split(':');
-            if (pageSize.Length != 2)
+            string[] parts = ((System.Windows.Controls.ComboBox)sender).SelectedItem.ToString().Split(':');
+            if (parts.Length != 2)
             {
                 return;
             }
             // The first "20" is skipped once; after that, choosing 20 queries normally.
-            if ((pageSize[1].ToInt() == 20) && isInit)
+            if ((parts[1].ToInt() == 20) && isInit)
             {
                 isInit = false;
                 return;
             }
-            vm.page.pageSize = pageSize[1].ToInt();
+            vm.page.pageSize = parts[1].ToInt();
             Button_Select(sender, e);
         }
         private void Button_Select_Today(object sender, RoutedEventArgs e)
@@ -167,12 +163,10 @@ namespace ElraRex.Window
             // past the new page count.
             page.pageNo = 1;
             int total = recordDao.Total(vm.condition, page);
-            int totalPage = (total + page.pageSize - 1) / page.pageSize;
-            page.totalPage = totalPage;
+            page.totalPage = (total + page.pageSize - 1) / page.pageSize;
             page.total = total;
             vm.page = page;
-            var record = recordDao.Page(vm.condition, page);
-            vm.recordList = record;
+            vm.recordList = recordDao.Page(vm.condition, page);
         }
         private void Button_OpenImg(object sender, RoutedEventArgs e)
         {

@@ -31,12 +31,11 @@ namespace ElraRex.Window
 
         private void PageLoad()
         {
-            List<ParkSite> list = parkSiteSetDao.Select(0);
-            vm.list = list;
+            vm.list = parkSiteSetDao.Select(0);
         }
 
         // 取消
-        private void Button_Click_Canel(object sender, RoutedEventArgs e)
+        private void Button_Click_Cancel(object sender, RoutedEventArgs e)
         {
             this.Close();
         }

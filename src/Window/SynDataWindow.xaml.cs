@@ -56,14 +56,14 @@ namespace ElraRex.Window
                 }
             }
             
-            dictDao.put("username_online", synDataVM.username_online?.ToString());
+            dictDao.put("username_online", synDataVM.username_online);
             dictDao.put("password_online", passwordBox.Password);
             dictDao.put("is_must_pre", synDataVM.is_must_pre + "");
             dictDao.put("auto_syn", synDataVM.auto_syn + "");
             HandyControl.Controls.MessageBox.Success("保存成功");
         }
 
-        private void Button_Click_Cannel(object sender, RoutedEventArgs e)
+        private void Button_Click_Cancel(object sender, RoutedEventArgs e)
         {
             this.Close();
         }

@@ -60,7 +60,7 @@ namespace ElraRex.Window
             }
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void CheckBox_Click_AutoStart(object sender, RoutedEventArgs e)
         {
             ToggleStartup();
         }

@@ -24,17 +24,13 @@ namespace ElraRex.Window
             InitializeComponent();
             this.DataContext = vm;
 
-            int auto_start = dictDao.get("auto_start").ToInt();
-            vm.auto_start = auto_start;
+            vm.auto_start = dictDao.get("auto_start").ToInt();
 
-            int delay_time = dictDao.get("delay_time").ToInt();
-            vm.delay_time = delay_time;
+            vm.delay_time = dictDao.get("delay_time").ToInt();
 
-            string com_name = dictDao.get("com_name");
-            vm.com_name = com_name;
+            vm.com_name = dictDao.get("com_name");
 
-            string main_title = dictDao.get("main_title");
-            vm.main_title = main_title;
+            vm.main_title = dictDao.get("main_title");
 
             vm.auto_start = 0;
             System.String exePath = System.Environment.ProcessPath;
@@ -74,7 +70,7 @@ namespace ElraRex.Window
             }
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void CheckBox_Click_AutoStart(object sender, RoutedEventArgs e)
         {
             ToggleStartup();
         }

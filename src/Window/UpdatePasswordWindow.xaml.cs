@@ -17,10 +17,10 @@ namespace ElraRex.Window
         {
             InitializeComponent();
             this.userinfo = userinfo;
-            usernameLable.Content = userinfo.username;
+            usernameLabel.Content = userinfo.username;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Button_Click_Confirm(object sender, RoutedEventArgs e)
         {
             // 检验
             if (passwordOld.Text == null || "".Equals(passwordOld.Text))
@@ -28,17 +28,17 @@ namespace ElraRex.Window
                 HandyControl.Controls.MessageBox.Warning("原密码不能为空");
                 return;
             }
-            if (password1.Text == null || "".Equals(password1.Text))
+            if (passwordNew.Text == null || "".Equals(passwordNew.Text))
             {
                 HandyControl.Controls.MessageBox.Warning("新密码不能为空");
                 return;
             }
-            if (password2.Text == null || "".Equals(password2.Text))
+            if (passwordRepeat.Text == null || "".Equals(passwordRepeat.Text))
             {
                 HandyControl.Controls.MessageBox.Warning("重复新密码不能为空");
                 return;
             }
-            if (password1.Text != password2.Text)
+            if (passwordNew.Text != passwordRepeat.Text)
             {
                 HandyControl.Controls.MessageBox.Warning("新密码和重复新密码不一致！");
                 return;
@@ -56,15 +56,15 @@ namespace ElraRex.Window
                 return;
             }
 
-            sysUserinfoDao.UpdatePassword(userinfo.username, password1.Text);
+            sysUserinfoDao.UpdatePassword(userinfo.username, passwordNew.Text);
 
-            userinfo.password = password1.Text;
+            userinfo.password = passwordNew.Text;
 
             Close();
             HandyControl.Controls.MessageBox.Success("修改成功");
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void Button_Click_Cancel(object sender, RoutedEventArgs e)
         {
             Close();
         }
