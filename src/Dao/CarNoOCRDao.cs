@@ -28,8 +28,7 @@ namespace ElraRex.Dao
         {
             string sql = "select * from car_no_ocr where wb_no=" + wb_no + " order by id";
             log.Info(sql);
-            List<CarNoOCR> list = helper.Select<CarNoOCR>(sql);
-            return list;
+            return helper.Select<CarNoOCR>(sql);
         }
 
         /// <summary>

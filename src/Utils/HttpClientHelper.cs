@@ -20,8 +20,7 @@ namespace ElraRex.Utils
             var jsonContent = new StringContent(JsonConvert.SerializeObject(postData), Encoding.UTF8, "application/json");
             var response = await _httpClient.PostAsync(url, jsonContent);
             response.EnsureSuccessStatusCode(); // 确保请求成功
-            var responseContent = await response.Content.ReadAsStringAsync();
-            return responseContent;
+            return await response.Content.ReadAsStringAsync();
         }
     }
 }

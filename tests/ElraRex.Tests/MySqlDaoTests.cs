@@ -9,7 +9,7 @@ using Xunit;
 namespace ElraRex.Tests
 {
     /// <summary>
-    /// J16: the MysqlDao classes on MariaDB, with the helper built as DataSource builds it. The server
+    /// The MysqlDao classes on MariaDB, with the helper built as DataSource builds it. The server
     /// and account come from ELRAREX_MYSQL_* and default to the loopback server tests/run.sh starts.
     /// </summary>
     [Collection("db")]

@@ -44,7 +44,6 @@ namespace ElraRex.Tests
             Assert.Equal(5, LocalDao.helper.Select<NullableRow>("select 5 as n").Single().n);
         }
 
-        // J1, J8
         [Fact]
         public void Login_finds_the_seeded_user_and_a_changed_password()
         {
@@ -71,7 +70,6 @@ namespace ElraRex.Tests
             Assert.Equal("2026-12-02 08:00:00", last.time);
         }
 
-        // J4, J5
         [Fact]
         public void Entry_record_is_found_until_the_exit_closes_it()
         {
@@ -106,7 +104,6 @@ namespace ElraRex.Tests
             Assert.Null(dao.SelectLast("苏B99999"));
         }
 
-        // J15
         [Fact]
         public void Api_queries_look_back_seven_days_and_from_the_weighing_time()
         {
@@ -126,7 +123,6 @@ namespace ElraRex.Tests
             Assert.Null(dao.SelectLastOut("苏C00002", "2026-12-10 10:00:01"));
         }
 
-        // J3, J12
         [Fact]
         public void Record_table_filters_pages_and_deletes()
         {
@@ -157,7 +153,6 @@ namespace ElraRex.Tests
             Assert.Equal(4, dao.Total(new Condition(), FirstPage()));
         }
 
-        // J9
         [Fact]
         public void Sites_and_lanes_are_seeded_and_saved()
         {
@@ -187,7 +182,6 @@ namespace ElraRex.Tests
             Assert.Equal(2, siteDao.SelectActive().Count);
         }
 
-        // J10
         [Fact]
         public void Settings_are_inserted_then_updated_by_key()
         {
@@ -201,7 +195,6 @@ namespace ElraRex.Tests
             Assert.Equal(1, Convert.ToInt32(LocalDao.helper.ExecuteScalar("select count(*) from dict where key_str='com_name'")));
         }
 
-        // J11
         [Fact]
         public void Owners_are_added_queried_paged_edited_and_deleted()
         {
@@ -225,7 +218,6 @@ namespace ElraRex.Tests
             Assert.Null(dao.Select("苏G00001", "正常"));
         }
 
-        // J13
         [Fact]
         public void Blacklist_entries_are_added_queried_paged_edited_and_deleted()
         {
@@ -251,7 +243,7 @@ namespace ElraRex.Tests
             Assert.Equal("1", dictDao.get("isBlack"));
         }
 
-        // J14: the licence stays closed without a valid code.
+        // The licence stays closed without a valid code.
         [Fact]
         public void A_code_that_does_not_decrypt_authorises_nothing()
         {
